@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The title screen, the opening and the ending, played through the start.
+/// </summary>
+public class SceneTests
+{
+	static void InOrder(string output, params string[] lines)
+	{
+		int at = 0;
+		foreach (string line in lines)
+		{
+			int found = output.IndexOf(line, at, StringComparison.Ordinal);
+			Assert.True(found >= 0, "missing after position " + at + ": " + line + "\n" + output);
+			at = found + line.Length;
+		}
+	}
+
+	[Fact]
+	public void HomeFirstVisitButtonsAndGameStart()
+	{
+		string output = Play.Run("Home", "Home OnOtherEscape\nHome OpenPolicy\nHome OnMail\nHome OnGameStart\n");
+		InOrder(output, "scene: Home", "ad: escape banner shown", "anim: bloom_anima bloom", "anim: title show",
+			"url: https://goo.gl/rHvuzf", "url: https://studio.example/api/template/escape/privacypolicy.html",
+			"url: mailto:support@studio.example?subject=android%201.0.0%20%E3%82%B1", "sound: btn", "scene: OP", "music: OP_ED", "text: op2 1");
+	}
+
+	[Fact]
+	public void HomeDialogNoFlipsTheCharacterSwitch()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		Builders.RegisterAll();
+		Engine.Boot("Home");
+		Engine.RunUntilIdle();
+		GameObject.Find("Home").SendMessage("OnDialogNo");
+		Engine.RunUntilIdle();
+		Assert.False(UI.CharaSwitch.IsChara);
+		Assert.Equal(0, PlayerPrefs.GetInt("ischara", 1));
+		Assert.Equal("Stage01", Engine.ActiveScene);
+	}
+
+	[Fact]
+	public void HomeLaterVisitTakesThePackagePath()
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Engine.Reset();
+			Builders.RegisterAll();
+			Engine.Boot("Home");
+			Engine.RunUntilIdle();
+			Engine.Boot("ED");
+			Engine.RunUntilIdle();
+			output.GetStringBuilder().Clear();
+			GameObject.Find("Ending").SendMessage("OnHome");
+			Engine.RunUntilIdle();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		InOrder(output.ToString(), "sound: btn", "sound: btn_close", "ad: escape banner shown", "anim: bloom_anima bloom");
+		Assert.False(CameraFade.IsActive);
+	}
+
+	[Fact]
+	public void OpeningPlaysThroughToStage01()
+	{
+		string output = Play.Run("OP", string.Concat(Enumerable.Repeat("\n", 30)));
+		InOrder(output, "music: OP_ED", "text: op2 5", "text: op3 1", "text: op4 1", "sound: st07_eat", "text: op4_2 5",
+			"text: op4_3 5", "anim: blur blur", "text: op4_4 1", "text: op5 1", "text: op6 1", "text: op7 1", "music: stop",
+			"scene: Stage01 (not held");
+	}
+
+	[Fact]
+	public void EndingTextsThenReviewAndHome()
+	{
+		string input = string.Concat(Enumerable.Repeat("\n", 6)) + "Ending OnReview\nEnding OnSelect\n";
+		string output = Play.Run("ED", input, new Dictionary<string, string> { { "ACT_REVIEWURL", "https://store.example/review" } });
+		InOrder(output, "music: OP_ED", "text: ed1 1", "text: ed5 1", "text: ed6 1", "music: stop",
+			"sound: item_up", "url: https://store.example/review", "sound: btn", "scene: Select (not held");
+	}
+}
