@@ -21,13 +21,20 @@ public static class Status
 
 	/// <summary>
 	/// While the stage locks input, taps on the scene, the tool bar and the items do nothing; the
-	/// text window still takes its tap. An object whose collider is off takes no tap either.
+	/// text window and a shown canvas popup still take their taps. An object whose collider is off
+	/// or whose canvas is hidden takes no tap either.
 	/// </summary>
 	public static bool IsLocked(GameObject target)
 	{
 		if (target == TextWindow()) return false;
 		Collider2D coll = target.GetComponent<Collider2D>();
 		if (coll != null && !coll.enabled) return true;
+		// A popup on a uGUI canvas lies over the stage's lock: it takes taps while it is shown.
+		for (Transform t = target.transform; t != null; t = t.parent)
+		{
+			Canvas canvas = t.GetComponent<Canvas>();
+			if (canvas != null) return !canvas.enabled;
+		}
 		BaseGameManager manager = Find<BaseGameManager>();
 		if (manager == null) return false;
 		if (manager.IsEventLock) return true;

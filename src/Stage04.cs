@@ -304,7 +304,7 @@ public class Stage04 : BaseGameManager
     private void KakashiEvent()
     {
         // The scarecrow's line depends on whether river water has been taken.
-        if (!Session.GetBool("st4_get_water"))
+        if (!Session.GetBool("st4_get_bucketwater"))
         {
             TextWindowShow_Stage("st4カカシ2");
         }

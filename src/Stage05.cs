@@ -37,6 +37,7 @@ public class BotanicalBook : MonoBehaviour
     public void OnClose()
     {
         IsActive = false;
+        FindObjectOfType<BaseGameManager>().EventLock(false, true);
     }
 
 }

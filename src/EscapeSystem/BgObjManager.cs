@@ -15,7 +15,16 @@ namespace EscapeSystem
 		private GameObject current;
 
 		/// <summary>
-		/// Tag of the background shown, "" before the first.
+		/// The background that the scene shows at load is the current one until the first move, so
+		/// the UI parts that read it at init (LocationBar) get its name.
+		/// </summary>
+		private void Awake()
+		{
+			current = backgrounds.Find((obj) => obj.activeSelf);
+		}
+
+		/// <summary>
+		/// Tag of the background shown, "" when none is.
 		/// </summary>
 		public string GetBgTag
 		{

@@ -142,7 +142,11 @@ namespace UnityEngine
 		internal static void ActiveChanged(GameObject go, bool nowactive)
 		{
 			if (building) return;
-			if (nowactive) Wake(go);
+			if (nowactive)
+			{
+				Wake(go);
+				foreach (Animator a in go.GetComponentsInChildren<Animator>()) a.Activated();
+			}
 			foreach (GameObject o in go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject))
 			{
 				if (!nowactive)

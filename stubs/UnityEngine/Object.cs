@@ -25,6 +25,11 @@ namespace UnityEngine
 			else if (o is Component c) c.gameObject.RemoveComponent(c);
 		}
 
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return Engine.Objects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+		}
+
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject go = o is Component c ? c.gameObject : o as GameObject;

@@ -127,7 +127,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Plays named states on the simulated clock. The scene builder gives each state its length
 	/// and the animation events that call handlers at a time in the clip; switching the animator
-	/// on plays its default state.
+	/// or its object on plays its default state.
 	/// </summary>
 	public class Animator : Behaviour
 	{
@@ -179,6 +179,14 @@ namespace UnityEngine
 		protected override void OnEnabledChanged()
 		{
 			if (enabled && defaultstate != null) Play(defaultstate);
+		}
+
+		/// <summary>
+		/// Its object was switched on: the default state plays again.
+		/// </summary>
+		internal void Activated()
+		{
+			OnEnabledChanged();
 		}
 	}
 
