@@ -109,6 +109,8 @@ public static partial class Builders
 		Transform ups = Kit.Obj("BgUps", root).transform;
 		Kit.Set(manager, "bgupobjs", bgups.Select(tag => Kit.Obj(tag, ups, tag, false)).ToList());
 		UpScreenManager upscreen = Kit.Make<UpScreenManager>("UpScreenManager", root);
+		// UINingu.IGetNingu shows the tool's close-up, "<tool>(忍具)", in any stage.
+		upobjs = upobjs.Concat(Enum.GetNames(typeof(UINingu.Index)).Select(tool => tool + "(忍具)")).ToArray();
 		Kit.Set(upscreen, "upobjs", upobjs.Select(tag => Kit.Obj(tag, upscreen.transform, tag, false)).ToList());
 		Kit.Set(manager, "upscreenmanager", upscreen);
 		Kit.Set(manager, "itemmanager", Kit.Make<ItemManager>("ItemManager", root));
