@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 /// <summary>
 /// Runs the start as a player does: `Example <scene>` with the actions on standard input, in a
@@ -30,6 +31,20 @@ public static class Play
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
 			return output + error.Result;
+		}
+	}
+
+	/// <summary>
+	/// Each line stands in the output after the one before it.
+	/// </summary>
+	public static void InOrder(string output, params string[] lines)
+	{
+		int at = 0;
+		foreach (string line in lines)
+		{
+			int found = output.IndexOf(line, at, StringComparison.Ordinal);
+			Assert.True(found >= 0, "missing after position " + at + ": " + line + "\n" + output);
+			at = found + line.Length;
 		}
 	}
 }

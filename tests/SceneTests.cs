@@ -10,22 +10,11 @@ using Xunit;
 /// </summary>
 public class SceneTests
 {
-	static void InOrder(string output, params string[] lines)
-	{
-		int at = 0;
-		foreach (string line in lines)
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing after position " + at + ": " + line + "\n" + output);
-			at = found + line.Length;
-		}
-	}
-
 	[Fact]
 	public void HomeFirstVisitButtonsAndGameStart()
 	{
 		string output = Play.Run("Home", "Home OnOtherEscape\nHome OpenPolicy\nHome OnMail\nHome OnGameStart\n");
-		InOrder(output, "scene: Home", "ad: escape banner shown", "anim: bloom_anima bloom", "anim: title show",
+		Play.InOrder(output, "scene: Home", "ad: escape banner shown", "anim: bloom_anima bloom", "anim: title show",
 			"url: https://goo.gl/rHvuzf", "url: https://studio.example/api/template/escape/privacypolicy.html",
 			"url: mailto:support@studio.example?subject=android%201.0.0%20%E3%82%B1", "sound: btn", "scene: OP", "music: OP_ED", "text: op2 1");
 	}
@@ -67,7 +56,7 @@ public class SceneTests
 		{
 			Console.SetOut(console);
 		}
-		InOrder(output.ToString(), "sound: btn", "sound: btn_close", "ad: escape banner shown", "anim: bloom_anima bloom");
+		Play.InOrder(output.ToString(), "sound: btn", "sound: btn_close", "ad: escape banner shown", "anim: bloom_anima bloom");
 		Assert.False(CameraFade.IsActive);
 	}
 
@@ -75,7 +64,7 @@ public class SceneTests
 	public void OpeningPlaysThroughToStage01()
 	{
 		string output = Play.Run("OP", string.Concat(Enumerable.Repeat("\n", 30)));
-		InOrder(output, "music: OP_ED", "text: op2 5", "text: op3 1", "text: op4 1", "sound: st07_eat", "text: op4_2 5",
+		Play.InOrder(output, "music: OP_ED", "text: op2 5", "text: op3 1", "text: op4 1", "sound: st07_eat", "text: op4_2 5",
 			"text: op4_3 5", "anim: blur blur", "text: op4_4 1", "text: op5 1", "text: op6 1", "text: op7 1", "music: stop",
 			"scene: Stage01 (not held");
 	}
@@ -85,7 +74,7 @@ public class SceneTests
 	{
 		string input = string.Concat(Enumerable.Repeat("\n", 6)) + "Ending OnReview\nEnding OnSelect\n";
 		string output = Play.Run("ED", input, new Dictionary<string, string> { { "ACT_REVIEWURL", "https://store.example/review" } });
-		InOrder(output, "music: OP_ED", "text: ed1 1", "text: ed5 1", "text: ed6 1", "music: stop",
+		Play.InOrder(output, "music: OP_ED", "text: ed1 1", "text: ed5 1", "text: ed6 1", "music: stop",
 			"sound: item_up", "url: https://store.example/review", "sound: btn", "scene: Select (not held");
 	}
 }

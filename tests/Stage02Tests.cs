@@ -27,12 +27,6 @@ public class Stage02Tests
 			"up: 小屋の物置ロック", "sound: lock_open", "text: 開いた 1", "up: 小屋の物置 |", "items: 種, メモ, クワ",
 			"sound: st02_shovel", "text: クリア 1", "clear: Stage02" };
 		Assert.StartsWith("scene: Stage02\nmusic: bgm\ntext: st2冒頭1 1\n[bg: 部屋A | up: - | item up: - | items: 種 | locked]", output);
-		int at = 0;
-		foreach (string line in lines)
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing after " + at + ": " + line + "\n" + output);
-			at = found + line.Length;
-		}
+		Play.InOrder(output, lines);
 	}
 }

@@ -23,12 +23,6 @@ public class Stage03Tests
 			"items: 種, バケツ(ツタ)", "anim: ido_anima ido", "text: 井戸水をゲット 1", "items: 種, バケツ(水)", "text: 畑種植え 1",
 			"anim: dirt_anima dirt", "text: 井戸水を畑に 1", "text: クリア 1", "clear: Stage03" };
 		Assert.StartsWith("scene: Stage03\nmusic: bgm\ntext: st3冒頭1 1\n[bg: 部屋A | up: - | item up: - | items: 種 | locked]", output);
-		int at = 0;
-		foreach (string line in lines)
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing after " + at + ": " + line + "\n" + output);
-			at = found + line.Length;
-		}
+		Play.InOrder(output, lines);
 	}
 }

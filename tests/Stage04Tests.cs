@@ -17,14 +17,8 @@ public class Stage04Tests
 			"Stage04 OnBgUpClose", "Stage04 OnBg05Move", "ItemManager/バケツ OnClick", "Stage04 OnRiver", "",
 			"ItemManager/バケツ(水) OnClick", "Stage04 OnDirt", "", "") + "\n";
 		string output = Play.Run("Stage04", input);
-		int at = 0;
-		foreach (string line in new[] { "text: st4冒頭1 1", "text: st4冒頭2 1", "items: バケツ |", "anim: bigtree_anima seed",
+		Play.InOrder(output, "text: st4冒頭1 1", "text: st4冒頭2 1", "items: バケツ |", "anim: bigtree_anima seed",
 			"sound: st04_nut_falling", "items: バケツ, 実1, 実2 |", "text: 森石板 1", "text: 森石板のボタン出る 1", "text: 森石板の文字表示 1",
-			"sound: st04_stream", "text: 川の水ゲット 1", "items: バケツ(水) |", "anim: dirt_anima water", "text: 畑に川の水 1", "text: クリア 1", "clear: Stage04" })
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing: " + line + "\n" + output);
-			at = found + line.Length;
-		}
+			"sound: st04_stream", "text: 川の水ゲット 1", "items: バケツ(水) |", "anim: dirt_anima water", "text: 畑に川の水 1", "text: クリア 1", "clear: Stage04");
 	}
 }

@@ -15,14 +15,8 @@ public class Stage05Tests
 			"box_lock OnSlot 2", "box_lock OnSlot 1", "box_lock OnSlot 1", "box_lock OnSlot 1", "box_lock OnSlot 1", "",
 			"Stage05 OnGetFertilizer", "ItemManager/肥料 OnClick", "Stage05 OnDirt", "", "", "", "", "") + "\n";
 		string output = Play.Run("Stage05", input);
-		int at = 0;
-		foreach (string line in new[] { "text: st5冒頭1 1", "text: st5冒頭2 1", "text: 森で葉っぱを木に重ねる 1", "item up: 本開く132P |",
+		Play.InOrder(output, "text: st5冒頭1 1", "text: st5冒頭2 1", "text: 森で葉っぱを木に重ねる 1", "item up: 本開く132P |",
 			"text: 森の泥の実1 1", "text: 森の泥の実を洗う 1", "items: 本, 綺麗な実 |", "text: 開いた 1", "items: 本, 綺麗な実, 肥料 |",
-			"text: 小屋前の肥料を蒔いた後 4", "text: クリア 1", "clear: Stage05" })
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing: " + line + "\n" + output);
-			at = found + line.Length;
-		}
+			"text: 小屋前の肥料を蒔いた後 4", "text: クリア 1", "clear: Stage05");
 	}
 }

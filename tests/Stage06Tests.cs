@@ -24,18 +24,11 @@ public class Stage06Tests
 			"ItemManager/月の花 OnClick", "Stage06 OnDirt", "", "", "",
 		}) + "\n";
 		string output = Play.Run("Stage06", input);
-		string at = "";
-		int pos = 0;
-		foreach (string line in new[] { "text: st6冒頭3 1", "up: 畑のかかし", "text: st6冒頭6 1", "items: *ペンダント1, ペンダント2",
+		Play.InOrder(output, "text: st6冒頭3 1", "up: 畑のかかし", "text: st6冒頭6 1", "items: *ペンダント1, ペンダント2",
 			"text: 合体ペンダントカカシへ 9", "ペンダント左", "text: 小屋日記帳を開いた後B 1", "text: st6カカシB1 1", "up: カカシのバッグ",
 			"text: 虫眼鏡ゲット 1", "text: st6カカシB3 1", "anim: map_anima open", "text: 小屋地図の扉開いた 1",
 			"text: 畑ゲッコウアリを発見 1", "text: 畑ムーンフラワーを発見 1", "item up: 月の花", "text: 畑ムーンフラワーを植えた後 1",
-			"text: 畑花が咲いた後 1", "text: クリア 1", "clear: Stage06" })
-		{
-			pos = output.IndexOf(line, pos, StringComparison.Ordinal);
-			Assert.True(pos >= 0, "missing after " + at + ": " + line + "\n" + output);
-			at = line;
-		}
+			"text: 畑花が咲いた後 1", "text: クリア 1", "clear: Stage06");
 		Assert.DoesNotContain("locked: the tap does nothing", output);
 	}
 }

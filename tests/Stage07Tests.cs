@@ -32,12 +32,6 @@ public class Stage07Tests
 			"text: 人間に戻る1 1", "text: 人間に戻る2 1", "text: st7老婆3 1", "bg: 部屋A", "text: st7カカシ6 3", "text: 村への道に入る 1",
 			"bg: クリア背景", "scene: ED",
 		};
-		int at = 0;
-		foreach (string line in lines)
-		{
-			int found = output.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing after " + at + ": " + line + "\n" + output);
-			at = found + line.Length;
-		}
+		Play.InOrder(output, lines);
 	}
 }
