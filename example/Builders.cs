@@ -191,7 +191,7 @@ public static partial class Builders
 
 	public static int JsonCheckRun()
 	{
-		Coroutine run = Engine.Run(JsonCheck.IRequestWWW());
+		Engine.Run(JsonCheck.IRequestWWW());
 		Engine.RunUntilIdle();
 		Console.WriteLine("Data: [{0}]", string.Join(", ", JsonCheck.Data.Select(d => "\"" + d + "\"")));
 		Console.WriteLine("IsError: {0}", JsonCheck.IsError);

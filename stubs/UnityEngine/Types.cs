@@ -37,12 +37,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 v && v == this; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
 
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return a + (b - a) * t;
-		}
-
 		public override string ToString() { return string.Format("({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
 	}
 
@@ -60,12 +54,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Color c && c == this; }
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 		public override string ToString() { return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
-	}
-
-	public static class Mathf
-	{
-		public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public class Sprite : Object
@@ -136,8 +124,6 @@ namespace UnityEngine
 		private string defaultstate;
 		private Coroutine running;
 
-		public string GetState { get; private set; }
-
 		public void SetState(string state, float length, bool isdefault = false)
 		{
 			lengths[state] = length;
@@ -158,7 +144,6 @@ namespace UnityEngine
 		{
 			if (!enabled || !gameObject.activeInHierarchy) return;
 			if (running != null) running.Stop();
-			GetState = state;
 			Console.WriteLine("anim: {0} {1}", name, state);
 			running = Engine.Run(IPlay(state, normalizedTime), this);
 		}
@@ -251,9 +236,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random random = new System.Random();
+		private static readonly System.Random random = new System.Random();
 
-		public static void InitState(int seed) { random = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
