@@ -32,6 +32,18 @@ public static class Program
 	public static void Run(string scene, TextReader input)
 	{
 		Builders.RegisterAll();
+		if (scene != "Home")
+		{
+			// A built game always starts at its title: its first visit runs unseen, then the named
+			// scene loads as a scene change does.
+			TextWriter output = Console.Out, error = Console.Error;
+			Console.SetOut(TextWriter.Null);
+			Console.SetError(TextWriter.Null);
+			Engine.Boot("Home");
+			Engine.RunUntilIdle();
+			Console.SetOut(output);
+			Console.SetError(error);
+		}
 		Engine.SceneLoaded += name =>
 		{
 			bool held = Held.Contains(name);

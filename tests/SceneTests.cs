@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,29 +33,12 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void HomeLaterVisitTakesThePackagePath()
+	public void HomeLaterVisitFromTheEndingTakesThePackagePath()
 	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			Engine.Reset();
-			Builders.RegisterAll();
-			Engine.Boot("Home");
-			Engine.RunUntilIdle();
-			Engine.Boot("ED");
-			Engine.RunUntilIdle();
-			output.GetStringBuilder().Clear();
-			GameObject.Find("Ending").SendMessage("OnHome");
-			Engine.RunUntilIdle();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Play.InOrder(output.ToString(), "sound: btn", "sound: btn_close", "ad: escape banner shown", "anim: bloom_anima bloom");
-		Assert.False(CameraFade.IsActive);
+		string output = Play.Run("ED", string.Concat(Enumerable.Repeat("\n", 6)) + "Ending OnHome\nHome OnGameStart\n");
+		Assert.StartsWith("scene: ED", output);
+		Play.InOrder(output, "> Ending OnHome", "sound: btn", "scene: Home", "sound: btn_close", "ad: escape banner shown",
+			"anim: bloom_anima bloom", "> Home OnGameStart", "sound: btn", "scene: OP");
 	}
 
 	[Fact]
