@@ -22,6 +22,8 @@ public static partial class Builders
 
 		// The slots show their seed and the buttons show up only as the tablet is filled.
 		Stage04.Sekiban sekiban = Kit.Get<Stage04.Sekiban>(stage, "sekiban");
+		// The count lock's buttons sit in the tablet's close-up.
+		sekiban.font_lock.transform.SetParent(Kit.List<GameObject>(stage, "bgupobjs").Find(up => up.tag == "森の石碑").transform);
 		for (int i = 0; i < sekiban.seeds.Count; i++) sekiban.seeds[i].IsRender = false;
 		for (int i = 0; i < sekiban.buttons.Count; i++) sekiban.buttons[i].IsRender = false;
 		Hook(sekiban.shape, stage, "SekibanShapeTweenFinish");

@@ -130,6 +130,10 @@ public static partial class Builders
 		Kit.Fill(Kit.Make<LocationBar>("LocationBar", root), root);
 		UICharaSwitchButton chara = Kit.Make<UICharaSwitchButton>("UICharaSwitchButton", root);
 		Kit.Fill(chara, chara.transform, new Dictionary<string, int> { { "childs", 2 } });
+		// The slider starts on the switch's left and slides to its right.
+		TweenPosition slider = Kit.Get<TweenPosition>(chara, "sliderbutton");
+		slider.from = slider.transform.localPosition = new Vector3(-20f, 0f, 0f);
+		slider.to = new Vector3(20f, 0f, 0f);
 		Ningu(root);
 
 		StageBehavior behavior = Kit.Make<StageBehavior>("StageBehavior", root);

@@ -61,7 +61,7 @@ public static class AdUtility
 	/// <summary>
 	/// True: the app is not paid for, so it shows ads.
 	/// </summary>
-	public static bool IsAd { get; set; } = true;
+	public static bool IsAd { get; } = true;
 }
 
 public class AdEscapeBanner : MonoBehaviour

@@ -124,8 +124,6 @@ public class TweenPosition : MonoBehaviour
 	public Vector3 to;
 	public float duration = 1f;
 
-	public event Action onFinished;
-
 	private float factor;
 	private bool forward = true;
 	private Coroutine playing;
@@ -164,10 +162,6 @@ public class TweenPosition : MonoBehaviour
 		}
 		playing = null;
 		enabled = false;
-		if (onFinished != null)
-		{
-			onFinished();
-		}
 	}
 
 	private void Sample()

@@ -130,11 +130,11 @@ public class ComponentTests
 			{
 				button = GameObject.Find("UICharaSwitchButton").GetComponent<UICharaSwitchButton>();
 				slider = Kit.Get<TweenPosition>(button, "sliderbutton");
-				slider.to = Vector3.one;
 			});
 			UI2DSprite child = Kit.List<UI2DSprite>(Kit.Get<NGUIChildColor>(button, "charaswitch"), "childs")[1];
 			Assert.Equal(run == 0, CharaSwitch.IsChara);
-			Assert.Equal(run == 0 ? Vector3.zero : Vector3.one, slider.transform.localPosition);
+			// A hidden setting puts the slider at the far end, where the first run's switch left it.
+			Assert.Equal(run == 0 ? new Vector3(-20f, 0f, 0f) : new Vector3(20f, 0f, 0f), slider.transform.localPosition);
 			Assert.Equal(run == 0 ? Color.white : Color.gray, child.color);
 
 			button.buttonevent += () => log.Add("event");
@@ -143,7 +143,7 @@ public class ComponentTests
 			Engine.RunUntilIdle();
 			Assert.Equal(run != 0, CharaSwitch.IsChara);
 			Assert.Equal(run != 0 ? 1 : 0, PlayerPrefs.GetInt("ischara", -1));
-			Assert.Equal(run != 0 ? Vector3.zero : Vector3.one, slider.transform.localPosition);
+			Assert.Equal(run != 0 ? new Vector3(-20f, 0f, 0f) : new Vector3(20f, 0f, 0f), slider.transform.localPosition);
 			Assert.Equal(run != 0 ? Color.white : Color.gray, child.color);
 			Assert.False(manager.GetTextWindow.IsActive);
 		}

@@ -59,7 +59,6 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -201,7 +200,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; private set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		internal void Attach(GameObject go)
 		{
@@ -215,7 +213,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		public Transform parent { get; private set; }
@@ -228,8 +226,6 @@ namespace UnityEngine
 			set { localPosition = parent == null ? value : value - parent.position; }
 		}
 
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
@@ -240,11 +236,6 @@ namespace UnityEngine
 			if (parent != null) parent.children.Remove(this);
 			parent = p;
 			if (p != null) p.children.Add(this);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToList().GetEnumerator();
 		}
 	}
 
