@@ -20,9 +20,10 @@ public static partial class Builders
 		Kit.List<SpriteRenderer>(stage, "bg_sprouts")[1].enabled = false;
 		Kit.List<SpriteRenderer>(stage, "up_sprouts")[1].enabled = false;
 		Hook(Kit.Get<SpriteGroupTweenAlpha>(stage, "real_dirt"), stage, "RealDirtWashFinish");
-		// OnDirt runs the sprouting itself, so dirt_water stays off with no end event (that would
-		// run the clear twice).
-		Kit.Get<Animator>(stage, "dirt_water").enabled = false;
+		// Enabling the animator plays the watering; its end calls DirtWaterAnimaFinish.
+		Animator water = Kit.Get<Animator>(stage, "dirt_water");
+		Clip(water, "water", 1.5f, stage, "DirtWaterAnimaFinish", true);
+		water.enabled = false;
 
 		// The popup is a canvas over the stage with the page field under it, hidden at first.
 		BotanicalBook book = Kit.Get<BotanicalBook>(stage, "botanicalbook");

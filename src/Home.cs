@@ -206,6 +206,10 @@ public class Home : MonoBehaviour {
 	/// </summary>
 	public void OnContinue()
 	{
+		if (CameraFade.IsActive || istap)
+			return;
+
+		istap = true;
 		StartCoroutine (IOnButton ("Stage01"));
 	}
 

@@ -46,6 +46,8 @@ public class JsonCheck
 
             if (request.isError)
             {
+                IsError = true;
+
                 string debug_log =
                     AdExtensions.StringBuild(adcheck_url, "\n", request.responseCode, " :", request.error);
 

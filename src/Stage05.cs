@@ -546,7 +546,7 @@ public class Stage05 : BaseGameManager
             GetItem.ItemUsed("肥料");
             GetUpScreen.RemoveUpObj("肥料");
             EventLock(true, true);
-            StartCoroutine(IDirtWaterAnimaFinish());
+            dirt_water.enabled = true;
         }
     }
     public void DirtWaterAnimaFinish()

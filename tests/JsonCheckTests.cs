@@ -71,6 +71,6 @@ public class JsonCheckTests
 	{
 		string output = Play.Run("JsonCheck", "", new Dictionary<string, string> { { UnityWebRequest.HostVariable, "http://127.0.0.1:" + FreePort() } });
 		Assert.Contains("warning: https://game-studio.example/beastfruit/json/jsoncheck.php?version=100&os=android\n0 :Cannot connect", output);
-		Assert.Contains("IsError: False", output);
+		Assert.Contains("IsError: True", output);
 	}
 }
