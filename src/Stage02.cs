@@ -28,7 +28,7 @@ public class Stage02 : BaseGameManager
 
 	[SerializeField]
 	Text3DLock shelf_lock;
-	string shelflcok_answer = "3145";
+	string shelflock_answer = "3145";
 	[SerializeField]
 	BgObjEvent lockobj;
 
@@ -405,7 +405,7 @@ public class Stage02 : BaseGameManager
 	{
 		// The value must match the four-character answer exactly. Any other input is ignored and
 		// the lock stays shut.
-		if (value != shelflcok_answer) return;
+		if (value != shelflock_answer) return;
 		shelf_lock.IsAnswer = true;
 		EventLock(true, true);
 		StartCoroutine(IOpenShelf());

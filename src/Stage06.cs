@@ -532,7 +532,7 @@ public class Stage06 : BaseGameManager
             // no longer resets the lock.
             map_lock.IsAnswer = true;
             EventLock(true, true);
-            StartCoroutine(IMapLockSucces());
+            StartCoroutine(IMapLockSuccess());
         }
         else
         {
@@ -546,7 +546,7 @@ public class Stage06 : BaseGameManager
         AudioController.Stop("st06_map_tap", 0.1f);
     }
 
-    private IEnumerator IMapLockSucces()
+    private IEnumerator IMapLockSuccess()
     {
         yield return CoroutineCommon.Wait(0.5f);
         yield return stagebehavior.IAudioLengthWait("lock_open");

@@ -526,9 +526,9 @@ public class Stage07 : BaseGameManager
 		EventLock(false, true);
 	}
 
-	private void BoxLockCheck(List<int> valeus)
+	private void BoxLockCheck(List<int> values)
 	{
-		if (valeus.ListEqual<int>(boxlock_answer))
+		if (values.ListEqual<int>(boxlock_answer))
 		{
 			// Set before the coroutine so further checks and inputs stop while the box opens.
 			box_lock.IsAnswer = true;
@@ -601,10 +601,10 @@ public class Stage07 : BaseGameManager
 
 		EventLock(UI.ToolBarType.All, true);
 
-		StartCoroutine(IUseMgicPowder());
+		StartCoroutine(IUseMagicPowder());
 	}
 
-	private IEnumerator IUseMgicPowder()
+	private IEnumerator IUseMagicPowder()
 	{
 		yield return CoroutineCommon.Wait(0.5f);
 

@@ -45,7 +45,7 @@ public class UINingu : MonoBehaviour, IUIObject
 
 	[SerializeField]
 	private Camera uicamera;
-	private Camera vimecamera;
+	private Camera bgcamera;
 
 	private BaseGameManager manager;
 
@@ -111,7 +111,7 @@ public class UINingu : MonoBehaviour, IUIObject
 		IsOpen = false;
 		
 		manager = _manager;
-		vimecamera = manager.GetCameraCon.GetBgCamera.GetCamera;
+		bgcamera = manager.GetCameraCon.GetBgCamera.GetCamera;
 
 		// In scene 1 the scroll starts hidden until the first ningu is obtained.
 		if (SceneMerge.GetActiveSceneID() == 1)
@@ -252,7 +252,7 @@ public class UINingu : MonoBehaviour, IUIObject
 	private Collider2D IsItemHit(DragDropNingu item)
 	{
 		Vector3 viewport = uicamera.WorldToViewportPoint(item.transform.position);
-		Vector3 worldpoint = vimecamera.ViewportToWorldPoint(viewport);
+		Vector3 worldpoint = bgcamera.ViewportToWorldPoint(viewport);
 		worldpoint.z = 0;
 
 		return Physics2D.OverlapPoint(worldpoint);
