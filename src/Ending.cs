@@ -132,7 +132,7 @@ public class Ending : MonoBehaviour {
 			return;
 
 		istap = true;
-		StartCoroutine (OnButton ("Home"));
+		StartCoroutine (IOnButton ("Home"));
 	}
 
 	/// <summary>
@@ -144,7 +144,7 @@ public class Ending : MonoBehaviour {
 			return;
 		
 		istap = true;
-		StartCoroutine(OnButton ("Select"));
+		StartCoroutine(IOnButton ("Select"));
 	}
 
 	/// <summary>
@@ -155,11 +155,11 @@ public class Ending : MonoBehaviour {
 		AudioController.Play ("btn");
 
 		string adress = "support@studio.example";
-		string title = PublicMethod.StringBuild ("android", " ", "1.0.0", " ", "ケモノの実", "：不具合報告");
+		string subject = PublicMethod.StringBuild ("android", " ", "1.0.0", " ", "ケモノの実", "：不具合報告");
 
-		title = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(title));
+		subject = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(subject));
 
-		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", title);
+		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", subject);
 		Application.OpenURL (url);
 	}
 
@@ -168,7 +168,7 @@ public class Ending : MonoBehaviour {
 	/// </summary>
 	/// <returns>The go select.</returns>
 	/// <param name="scenename">Scenename.</param>
-	IEnumerator OnButton(string scenename,IEnumerator ienumerator = null)
+	IEnumerator IOnButton(string scenename,IEnumerator ienumerator = null)
 	{
 		AudioController.StopMusic (0.5f);
 		AudioObject audio = AudioController.Play ("btn");

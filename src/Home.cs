@@ -191,13 +191,13 @@ public class Home : MonoBehaviour {
 		AudioController.Play ("btn");
 
 		string adress = "support@studio.example";
-		string title = PublicMethod.StringBuild ("android", " ", "1.0.0", " ", "ケモノの実", "：不具合報告");
+		string subject = PublicMethod.StringBuild ("android", " ", "1.0.0", " ", "ケモノの実", "：不具合報告");
 
 		// The subject is escaped before it goes into the mailto query, since it contains spaces
 		// and non-ASCII text.
-		title = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(title));
+		subject = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(subject));
 
-		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", title);
+		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", subject);
 		Application.OpenURL (url);
 	}
 

@@ -55,16 +55,16 @@ public class JsonCheck
             }
             else if (request.responseCode == 200)
             {
-                string getxML = request.downloadHandler.text;
+                string body = request.downloadHandler.text;
 
                 // An empty body is a failure too, and Data keeps its previous entries.
-                if (!string.IsNullOrEmpty(getxML))
+                if (!string.IsNullOrEmpty(body))
                 {
                     try
                     {
-                        AdDebug.LogFormat("CheckAds: {0}", getxML);
+                        AdDebug.LogFormat("CheckAds: {0}", body);
 
-                        StringShaping(getxML);
+                        StringShaping(body);
                     }
                     catch (Exception e)
                     {

@@ -261,15 +261,15 @@ public class Stage03 : BaseGameManager
 
 	public void OnBucketAndTuta()
 	{
-		bool flag1 = GetItem.SelectedItem == "バケツ";
+		bool isbucket = GetItem.SelectedItem == "バケツ";
 		// The bucket and vine combine from either side. This covers the bucket selected while the
 		// vine is shown, or the vine selected while the bucket is shown.
-		bool flag2 = flag1 && GetUpScreen.GetUpObjTag == "ツタ";
-		// The !flag1 check keeps the two cases apart, so only one pairing can match.
-		bool flag3 = !flag1 && GetItem.SelectedItem == "ツタ";
-		bool flag4 = GetUpScreen.GetUpObjTag == "バケツ";
+		bool isbucketontuta = isbucket && GetUpScreen.GetUpObjTag == "ツタ";
+		// The !isbucket check keeps the two cases apart, so only one pairing can match.
+		bool istuta = !isbucket && GetItem.SelectedItem == "ツタ";
+		bool isbucketup = GetUpScreen.GetUpObjTag == "バケツ";
 
-		if (flag2 || (flag3 && flag4))
+		if (isbucketontuta || (istuta && isbucketup))
 		{
 			Session.SetBool("st3_tutabucket", true);
 			GetItem.ItemUsed("バケツ", "ツタ");

@@ -465,9 +465,9 @@ public class Stage06 : BaseGameManager
     {
         // Either pendant may be selected as long as the other one is the one on the up screen; any
         // other pair does nothing.
-        bool a = GetItem.SelectedItem == "ペンダント1" && GetUpScreen.GetUpObjTag == "ペンダント2";
-        bool b = GetItem.SelectedItem == "ペンダント2" && GetUpScreen.GetUpObjTag == "ペンダント1";
-        if (a || b)
+        bool ispendant1 = GetItem.SelectedItem == "ペンダント1" && GetUpScreen.GetUpObjTag == "ペンダント2";
+        bool ispendant2 = GetItem.SelectedItem == "ペンダント2" && GetUpScreen.GetUpObjTag == "ペンダント1";
+        if (ispendant1 || ispendant2)
         {
             AudioController.Play("st06_pendant");
             GetItem.ItemUsed("ペンダント1", "ペンダント2");

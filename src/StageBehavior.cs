@@ -84,10 +84,10 @@ public class StageBehavior : MonoBehaviour
 
         // Passing true also reaches inactive children, so objects hidden at start are still
         // initialized.
-        var disables = GetComponentsInChildren<IStageObject>(true);
-        for (int i = 0; i < disables.Length; i++)
+        var stageobjs = GetComponentsInChildren<IStageObject>(true);
+        for (int i = 0; i < stageobjs.Length; i++)
         {
-            disables[i].Init(manager);
+            stageobjs[i].Init(manager);
         }
 
         // どこの部屋にいるか

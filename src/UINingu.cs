@@ -249,7 +249,7 @@ public class UINingu : MonoBehaviour, IUIObject
 	/// Maps the item's UI-camera position through viewport space into the background camera's world
 	/// space, then hits 2D colliders there.
 	/// </summary>
-	private Collider2D IsItemHit(DragDropNingu item)
+	private Collider2D GetItemHit(DragDropNingu item)
 	{
 		Vector3 viewport = uicamera.WorldToViewportPoint(item.transform.position);
 		Vector3 worldpoint = bgcamera.ViewportToWorldPoint(viewport);
@@ -286,7 +286,7 @@ public class UINingu : MonoBehaviour, IUIObject
 
 	public void OnItemDragDropMove(DragDropNingu item)
 	{
-		Collider2D hitobj = IsItemHit(item);
+		Collider2D hitobj = GetItemHit(item);
 		if (hitobj)
 		{
 			GameObject obj = hitobj.gameObject;
@@ -309,7 +309,7 @@ public class UINingu : MonoBehaviour, IUIObject
 			return;
 		}
 		
-		Collider2D hitobj = IsItemHit(item);
+		Collider2D hitobj = GetItemHit(item);
 		if (hitobj)
 		{
 			GameObject obj = hitobj.gameObject;
