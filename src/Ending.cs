@@ -157,7 +157,7 @@ public class Ending : MonoBehaviour {
 		string adress = "support@studio.example";
 		string subject = PublicMethod.StringBuild ("android", " ", "1.0.0", " ", "ケモノの実", "：不具合報告");
 
-		subject = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(subject));
+		subject = PublicMethod.MyEscapeURL(subject);
 
 		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", subject);
 		Application.OpenURL (url);

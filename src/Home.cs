@@ -155,8 +155,7 @@ public class Home : MonoBehaviour {
 	public void OnOtherEscape()
 	{
 		isotherescape = true;
-		string url = string.Empty;
-		url = "https://goo.gl/rHvuzf";
+		string url = "https://goo.gl/rHvuzf";
 		Application.OpenURL (url);
 	}
 
@@ -195,7 +194,7 @@ public class Home : MonoBehaviour {
 
 		// The subject is escaped before it goes into the mailto query, since it contains spaces
 		// and non-ASCII text.
-		subject = PublicMethod.StringBuild (PublicMethod.MyEscapeURL(subject));
+		subject = PublicMethod.MyEscapeURL(subject);
 
 		string url = PublicMethod.StringBuild ("mailto:", adress, "?subject=", subject);
 		Application.OpenURL (url);

@@ -110,7 +110,7 @@ public class Stage04 : BaseGameManager
 
         // The clear screen runs IClean on show, which clears leftover effects before its
         // continuation action runs.
-        GetClear.OnShow += IClean; ;
+        GetClear.OnShow += IClean;
 
 
         OnBgShowEvent += (bgtag) => { OnBgShow(bgtag); };             // 背景表示イベントセット

@@ -121,7 +121,7 @@ public class Stage05 : BaseGameManager
 
         // The clear screen runs IClean when shown, clearing leftover effects before its
         // continuation runs.
-        GetClear.OnShow += IClean; ;
+        GetClear.OnShow += IClean;
 
 
         OnBgShowEvent += (bgtag) => { OnBgShow(bgtag); };             // 背景表示イベントセット
@@ -289,9 +289,8 @@ public class Stage05 : BaseGameManager
         // flag; before that, the two events play in order, one per tap.
         if (Session.GetBool("st5_kakashi_event2"))
         {
-            bool b = Session.GetBool("st5_kakasi_talk");
-            string tag = b ? "st5カカシ4" : "st5カカシ3";
-            TextWindowShow_Stage(tag);
+            string serif = Session.GetBool("st5_kakasi_talk") ? "st5カカシ4" : "st5カカシ3";
+            TextWindowShow_Stage(serif);
         }
         else
         {

@@ -618,7 +618,7 @@ public class Stage06 : BaseGameManager
     {
         // Taps without the magnifier selected are ignored without any text.
         if (GetItem.SelectedItem != "虫眼鏡") return;
-        GetItem.ItemUsed(("虫眼鏡"));
+        GetItem.ItemUsed("虫眼鏡");
         GetUpScreen.RemoveUpObj("虫眼鏡");
         EventLock(true,true);
         StartCoroutine(IAntGlowEvent());
@@ -654,7 +654,7 @@ public class Stage06 : BaseGameManager
     {
         // The dirt only reacts to the moon flower; other taps are ignored.
         if (GetItem.SelectedItem != "月の花") return;
-        GetItem.ItemUsed(("月の花"));
+        GetItem.ItemUsed("月の花");
         GetUpScreen.RemoveUpObj("月の花");
         AudioController.Play("st03_planting");
         for (int i = 0; i < moonflowers.Count; i++)

@@ -329,7 +329,7 @@ public class Stage07 : BaseGameManager
 		}
 		else
 		{
-			GetItem.ItemUsedToFrame(new string[]{"ランタン"});
+			GetItem.ItemUsedToFrame("ランタン");
 
 			stagebehavior.OnBgUpShow("橋の下(明るい)");
 		}
@@ -343,7 +343,7 @@ public class Stage07 : BaseGameManager
 	{
 		if (GetItem.SelectedItem == "ランタン")
 		{
-			GetItem.ItemUsedToFrame(new string[]{"ランタン"});
+			GetItem.ItemUsedToFrame("ランタン");
 
 			if (GetTextWindow.IsActive)
 			{
@@ -364,7 +364,7 @@ public class Stage07 : BaseGameManager
 		}
 		else
 		{
-			GetItem.ItemUsedToFrame(new string[]{"ランタン"});
+			GetItem.ItemUsedToFrame("ランタン");
 
 			stagebehavior.OnBgUpShow("森小屋の中の壁(明るい)");
 		}
@@ -374,7 +374,7 @@ public class Stage07 : BaseGameManager
 	{
 		if (GetItem.SelectedItem == "ランタン")
 		{
-			GetItem.ItemUsedToFrame(new string[]{"ランタン"});
+			GetItem.ItemUsedToFrame("ランタン");
 
 			if (GetTextWindow.IsActive)
 			{
@@ -415,8 +415,8 @@ public class Stage07 : BaseGameManager
 			{
 				Session.SetBool("st7_use_woodkey", true);
 
-				GetItem.ItemUsed(new string[]{"木箱の鍵"});
-				GetUpScreen.RemoveUpObj(new string[]{"木箱の鍵"});
+				GetItem.ItemUsed("木箱の鍵");
+				GetUpScreen.RemoveUpObj("木箱の鍵");
 				
 				EventLock(true, true);
 	
@@ -500,8 +500,8 @@ public class Stage07 : BaseGameManager
 
 				Session.SetBool("st7_dirt_hole", true);
 
-				GetItem.ItemUsed(new string[]{"スコップ"});
-				GetUpScreen.RemoveUpObj(new string[]{"スコップ"});
+				GetItem.ItemUsed("スコップ");
+				GetUpScreen.RemoveUpObj("スコップ");
 
 				EventLock(true, true);
 
@@ -528,7 +528,7 @@ public class Stage07 : BaseGameManager
 
 	private void BoxLockCheck(List<int> values)
 	{
-		if (values.ListEqual<int>(boxlock_answer))
+		if (values.ListEqual(boxlock_answer))
 		{
 			// Set before the coroutine so further checks and inputs stop while the box opens.
 			box_lock.IsAnswer = true;
@@ -548,7 +548,7 @@ public class Stage07 : BaseGameManager
 		EventLock(true, true);
 
 		GetUpScreen.Show("魔法の箱");
-		GetUpScreen.RemoveUpObj(new string[]{"魔法の箱ロック"});
+		GetUpScreen.RemoveUpObj("魔法の箱ロック");
 
 		yield return CoroutineCommon.Wait(0.5f);
 
@@ -566,13 +566,13 @@ public class Stage07 : BaseGameManager
 		// This flag moves the scarecrow on to its powder reaction.
 		Session.SetBool("st7_get_powder", true);
 
-		GetItem.ItemUsed(new string[]{"魔法の箱"});
+		GetItem.ItemUsed("魔法の箱");
 
 		// 忍具魔法の粉
 		GetItem.ItemGet("item_st7_witch_powder", "魔法の粉", true);
 
 		GetUpScreen.Show("魔法の粉");
-		GetUpScreen.RemoveUpObj(new string[]{"魔法の箱"});
+		GetUpScreen.RemoveUpObj("魔法の箱");
 	}
 
 	public void OnBg03_Dirt()
@@ -589,8 +589,8 @@ public class Stage07 : BaseGameManager
 		
 		AudioController.Play("st07_witch_powder");
 
-		GetItem.ItemUsed(new string[]{"魔法の粉"});
-		GetUpScreen.RemoveUpObj(new string[]{"魔法の粉"});
+		GetItem.ItemUsed("魔法の粉");
+		GetUpScreen.RemoveUpObj("魔法の粉");
 		IsCleared = true;
 		
 		// 広告停止

@@ -473,10 +473,7 @@ public class StageBehavior : MonoBehaviour
 
     public void InputFailed()
     {
-        string calltag = "入力_失敗";
-        calltag = PublicMethod.StringBuild(calltag);
-
-        manager.TextWindowShow("共通", calltag);
+        manager.TextWindowShow("共通", "入力_失敗");
     }
 
 
