@@ -163,7 +163,7 @@ public class FrameworkTests
 		items.ItemGet("b", "バケツ", false);
 		items.ItemGet("c", "ツタ", false);
 		Tap("ランタン");
-		items.ItemUsedToFrame(new[] { "ランタン" });
+		items.ItemUsedToFrame("ランタン");
 		Assert.Equal("", items.SelectedItem);
 		Assert.Contains("ランタン", items.GetItems);
 		Tap("ツタ");

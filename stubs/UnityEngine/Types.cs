@@ -192,10 +192,10 @@ namespace UnityEngine
 		/// </summary>
 		public static T Load<T>(string path) where T : Object
 		{
-			string baseptah = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			string basepath = Path.Combine(AppContext.BaseDirectory, "Resources", path);
 			foreach (string ext in new[] { ".xml", ".txt", ".json", ".bytes" })
 			{
-				if (File.Exists(baseptah + ext)) return new TextAsset(File.ReadAllText(baseptah + ext)) as T;
+				if (File.Exists(basepath + ext)) return new TextAsset(File.ReadAllText(basepath + ext)) as T;
 			}
 			return null;
 		}
